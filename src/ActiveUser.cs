@@ -1,0 +1,20 @@
+using SQLite4Unity3d;
+
+public class ActiveUser
+{
+    public ActiveUser()
+    {
+    }
+
+
+    [AutoIncrement, PrimaryKey]
+
+    public string name { get; set; }
+    public int identifier { get; set; }
+    public int cara { get; set; }
+
+    public override string ToString()
+    {
+        return string.Format("[name={0}]", name);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Element with only the shared base data.
+/// </summary>
+public class ElementPosition : Element {
+	
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace UEx
+{
+    public class BitConverter
+    {
+    }
+
+}
