@@ -346,7 +346,7 @@ public class DraggableScript : ElementScript {
 		top = containerPrefab.transform.position.y + sprite.GetUntrimmedBounds().size.y * 0.5f;
 		bottom = containerPrefab.transform.position.y - sprite.GetUntrimmedBounds().size.y * 0.5f;
 		
-		if( Prefab.transform.localPosition.x <= right && Prefab.transform.position.x >= left && 
+		if( Prefab.transform.position.x <= right && Prefab.transform.position.x >= left && 
 		    Prefab.transform.position.y <= top && Prefab.transform.position.y >= bottom  ){
 			// A container already used for a correct piece counts as not hit.
 			foreach (GameObject container in MainController.GetComponent<SeleccionArrastreScript>().getListContainersUsed()){

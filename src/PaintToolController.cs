@@ -43,11 +43,14 @@ public class PaintToolController : MonoBehaviour {
 	
 	private void Update(){
 		if (Input.touchCount < 1) {
+			hasPrevious = false;
 			return;
 		}
 		Touch touch = Input.GetTouch(0);
 		Ray ray1 = viewCamera.ScreenPointToRay(touch.position);
 		Debug.Log ("SCREENHEIGHT"+Screen.height +"      RAY POSITION : "+  ray1.GetPoint(0).x +","+ ray1.GetPoint(0).y);
+		Vector3 p = ray1.GetPoint(0);
+		Draw(new Vector2(p.x - (Lienzo.position.x - Lienzo.localScale.x / 2), p.y - (Lienzo.position.y - Lienzo.localScale.y / 2)));
 	}
 	
 	#region private methods
@@ -165,6 +168,10 @@ public class PaintToolController : MonoBehaviour {
         int size = brushSize / 2;
         int i = 0;
         int j = 0;
+        if (fill.Count != brushSize * brushSize || (fill.Count > 0 && !fill[0].Equals(brushColor)))
+        {
+            fill = new List<Color>(System.Linq.Enumerable.Repeat(brushColor, brushSize * brushSize));
+        }
         if(brushSize < 3)
         {
             for (int xx = x; xx < x + brushSize; xx++)
