@@ -94,7 +94,6 @@ namespace UnityEngine
                 {
                     go.DestroyTree();
                 }
-                coroutines.RemoveAll(c => c.owner.gameObject != null);
             }
             built.Clear();
             building = true;
@@ -160,11 +159,7 @@ namespace UnityEngine
             }
             foreach (Coroutine co in coroutines.ToArray())
             {
-                if (co.owner.destroyed || (co.owner.gameObject != null && co.owner.gameObject.destroyed))
-                {
-                    coroutines.Remove(co);
-                }
-                else if (coroutines.Contains(co) && co.Ready)
+                if (coroutines.Contains(co) && co.Ready)
                 {
                     co.Step();
                 }

@@ -59,6 +59,7 @@ namespace UnityEngine
             {
                 ((Component)obj).gameObject.components.Remove((Component)obj);
                 obj.destroyed = true;
+                EngineHost.coroutines.RemoveAll(c => c.owner == obj);
             }
         }
     }
@@ -228,6 +229,7 @@ namespace UnityEngine
             {
                 c.destroyed = true;
             }
+            EngineHost.coroutines.RemoveAll(c => c.owner.destroyed);
             foreach (Transform child in transform.children.ToArray())
             {
                 child.gameObject.DestroyTree();
