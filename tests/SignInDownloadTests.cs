@@ -70,7 +70,7 @@ public class SignInDownloadTests
     {
         var s = Selector();
         string isbn = IdentificadoresAppScript.getIsbns()[2];
-        WebStandInServer.RegisterPurchase("eva@mail.es", isbn, "Preludio 3", Epoch(30));
+        WebStandInServer.RegisterPurchase("eva@mail.es", isbn, "Libro 3", Epoch(30));
         Assert.True(s.btnsDemo[2].activeSelf);
 
         Assert.Equal(Utilities.getLocalizedMessage("siComprasUser"), Login(s, "eva@mail.es"));
@@ -94,12 +94,12 @@ public class SignInDownloadTests
     {
         var s = Selector();
         string[] isbns = IdentificadoresAppScript.getIsbns();
-        WebStandInServer.RegisterPurchase("leo@mail.es", isbns[2], "Preludio 3", Epoch(30), "d1", "d2", "d3", "d4");
-        WebStandInServer.RegisterPurchase("leo@mail.es", isbns[1], "Preludio 2", Epoch(-1));
+        WebStandInServer.RegisterPurchase("leo@mail.es", isbns[2], "Libro 3", Epoch(30), "d1", "d2", "d3", "d4");
+        WebStandInServer.RegisterPurchase("leo@mail.es", isbns[1], "Libro 2", Epoch(-1));
 
         string message = Login(s, "leo@mail.es");
         Assert.StartsWith("Número máximo de activaciones superado", message);
-        Assert.EndsWith("Preludio 3", message);
+        Assert.EndsWith("Libro 3", message);
         Assert.False(db.isPurchased(isbns[2]));
         Assert.DoesNotContain(db.getProducts(), p => p.nbsi == isbns[2]);
         Assert.DoesNotContain(SystemInfo.deviceUniqueIdentifier, WebStandInServer.DevicesOf(isbns[2]));

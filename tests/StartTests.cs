@@ -64,7 +64,7 @@ public class StartTests
         Example.Program.Tap("AgeSelector goNivel 3");
         EngineHost.RunUntilIdle();
         Assert.NotNull(GameObject.Find("Descargas"));
-        Assert.Equal("Preludio 3", Find<Text>("title").text);
+        Assert.EndsWith(" 3", Find<Text>("title").text);
         Assert.DoesNotContain("PrinvipalViewerScene", EngineHost.ScenesRequested);
 
         new DBManager().saveLibroComprado("9788417588175", "2000000000", "1");

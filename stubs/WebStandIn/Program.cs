@@ -1,4 +1,4 @@
-// Stand-in for the book's web servers (account service /itbook/ and notebook CDN /preludi/).
+// Stand-in for the book's web servers (account service /itbook/ and the notebook CDN).
 // It is not the real service: purchases exist only when registered in-process via RegisterPurchase.
 using System.Security.Cryptography;
 using System.Text;
