@@ -101,7 +101,7 @@ public class AgeSelectorScript : MonoBehaviour {
                 userTxt.text = dBManager.getCurrentUser().name;
                 if (GameState.Instance.HasInternet)
                 {
-                    StartCoroutine(metodo4(dBManager.getCurrentUser().email, dBManager.getCurrentUser().pass));
+                    StartCoroutine(metodo4(dBManager.getCurrentUser().email, dBManager.getCurrentUser().pass, true));
                 }
             }
             else
@@ -215,7 +215,7 @@ public class AgeSelectorScript : MonoBehaviour {
     }
 
 
-	public IEnumerator metodo4(string userm4, string pass){
+	public IEnumerator metodo4(string userm4, string pass, bool passHashed = false){
         yield return 0;
         bool todoOk = false;
 
@@ -229,7 +229,7 @@ public class AgeSelectorScript : MonoBehaviour {
 		byte[] stringBytes = Encoding.ASCII.GetBytes(salt+passwordString);
 		byte[] hashedBytesNoSalt = MD5.Create().ComputeHash(stringBytes);
 
-		string hashedString = BitConverter.ToString(hashedBytesNoSalt).Replace("-", string.Empty).ToLower();
+		string hashedString = passHashed ? pass : BitConverter.ToString(hashedBytesNoSalt).Replace("-", string.Empty).ToLower();
 		
 		stringBytes = Encoding.ASCII.GetBytes(salt+userString+hashedString);
 		hashedBytesNoSalt = MD5.Create().ComputeHash(stringBytes);
@@ -250,6 +250,7 @@ public class AgeSelectorScript : MonoBehaviour {
 		if (www.error != null)
 		{
 			Debug.Log(www.error);
+            spinnerPanelState.SetActive(false);
             textPanelState.text = www.error;
 		} else {
 			
@@ -364,7 +365,7 @@ public class AgeSelectorScript : MonoBehaviour {
             CurrentUser usr = new CurrentUser();
             usr.name = userString.Split('@')[0];
             usr.email = userString;
-            usr.pass = passwordString;
+            usr.pass = hashedString;
             usr.version = GameState.Instance.ActiveUserLanguaje;
             dBManager.saveUser(usr);
             this.userTxt.text = usr.name;

@@ -73,6 +73,7 @@ public class FadeScript : MonoBehaviour
     public IEnumerator goToScene(string sceneName, AudioSource sonido)
     {
         if (moving) yield break;
+        moving = true;
 
         alpha = 0f;
         beginFade(1);

@@ -9,7 +9,7 @@ public class LanguajeDatabase
     {
     }
 
-    [SQLite4Unity3d.AutoIncrement, SQLite4Unity3d.PrimaryKey]
+    [SQLite4Unity3d.PrimaryKey]
     public string name { get; set;}
 
   

@@ -7,7 +7,7 @@ public class Metronomo
     /// <summary>
     /// nbsi is the primary key, so each value can appear in only one row.
     /// </summary>
-    [SQLite4Unity3d.AutoIncrement, SQLite4Unity3d.PrimaryKey]
+    [SQLite4Unity3d.PrimaryKey]
     public string nbsi { get; set;}
 
     public string buffer { get; set;}

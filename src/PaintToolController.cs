@@ -78,7 +78,7 @@ public class PaintToolController : MonoBehaviour {
 					Vector3 interPoint = Vector3.Lerp(prevPoint,lastPoint,desp);
 					Transform Print = (Transform)Instantiate(this.Brush, new Vector3(interPoint.x,interPoint.y,-1),Quaternion.identity);
 					Print.gameObject.SetActive(true);
-					desp+= 0.1f;
+					desp+= 0.05f;
 				}
     		}
 
@@ -94,13 +94,13 @@ public class PaintToolController : MonoBehaviour {
 		   if(this.TouchedPoints.Count <= 1){
 
 			   Vector3 lastPoint = TouchedPoints[TouchedPoints.Count -1];
-			   texture.SetPixel((int)lastPoint.y,(int)lastPoint.x, c);
-			   texture.SetPixel((int)lastPoint.y-1,(int)lastPoint.x-1, c);
-			   texture.SetPixel((int)lastPoint.y+1,(int)lastPoint.x+1, c);
-			   texture.SetPixel((int)lastPoint.y  ,(int)lastPoint.x+1, c);
-			   texture.SetPixel((int)lastPoint.y+1,(int)lastPoint.x  , c);
-			   texture.SetPixel((int)lastPoint.y-1,(int)lastPoint.x  , c);
-			   texture.SetPixel((int)lastPoint.y  ,(int)lastPoint.x-1, c);
+			   texture.SetPixel((int)lastPoint.x,(int)lastPoint.y, c);
+			   texture.SetPixel((int)lastPoint.x-1,(int)lastPoint.y-1, c);
+			   texture.SetPixel((int)lastPoint.x+1,(int)lastPoint.y+1, c);
+			   texture.SetPixel((int)lastPoint.x+1,(int)lastPoint.y  , c);
+			   texture.SetPixel((int)lastPoint.x  ,(int)lastPoint.y+1, c);
+			   texture.SetPixel((int)lastPoint.x  ,(int)lastPoint.y-1, c);
+			   texture.SetPixel((int)lastPoint.x-1,(int)lastPoint.y  , c);
 			   texture.Apply();
 
 		   }else{
@@ -111,10 +111,10 @@ public class PaintToolController : MonoBehaviour {
 				float desp = 0.05f;
 				for(int i=0;i<20;i++){
 					Vector3 interPoint = Vector3.Lerp(prevPoint,lastPoint,desp);
-					texture.SetPixel((int)interPoint.y,(int)interPoint.x, c);
+					texture.SetPixel((int)interPoint.x,(int)interPoint.y, c);
 					texture.Apply();
 					
-					desp+= 0.1f;
+					desp+= 0.05f;
 				}
      		}
 
@@ -145,7 +145,7 @@ public class PaintToolController : MonoBehaviour {
 		texLienzo.ReadPixels(new Rect(0, 0, width, height), 0, 0, true);
 		texLienzo.Apply();
 		RenderTexture.active = null;
-		rt.Release();
+		RenderTexture.ReleaseTemporary(rt);
 
 	yield return 0;
 
@@ -176,7 +176,7 @@ public class PaintToolController : MonoBehaviour {
         {
             for (int xx = x; xx < x + brushSize; xx++)
             {
-                for (int yy = y; yy <= y + brushSize; yy++)
+                for (int yy = y; yy < y + brushSize; yy++)
                 {
                     if (xx >= 0 && xx < texWidth && yy >= 0 && yy < texHeight)
                     {

@@ -165,7 +165,7 @@ namespace UnityEngine
             return rt;
         }
 
-        public void Release()
+        public static void ReleaseTemporary(RenderTexture temp)
         {
         }
     }

@@ -61,6 +61,7 @@ public class SignInDownloadTests
 
         Assert.Equal(Utilities.getLocalizedMessage("noCOmprasUsuario"), Login(s, "ana@mail.es"));
         Assert.Equal("ana@mail.es", db.getCurrentUser().email);
+        Assert.NotEqual("pw", db.getCurrentUser().pass);
         Assert.Equal("ana", s.userTxt.text);
         Assert.Empty(db.getProducts());
     }
