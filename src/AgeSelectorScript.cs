@@ -1,5 +1,5 @@
 using UnityEngine;
-using System; // for Convert class
+using System;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
@@ -101,7 +101,7 @@ public class AgeSelectorScript : MonoBehaviour {
                 userTxt.text = dBManager.getCurrentUser().name;
                 if (GameState.Instance.HasInternet)
                 {
-                    StartCoroutine(metodo4(dBManager.getCurrentUser().email, dBManager.getCurrentUser().pass, true));
+                    StartCoroutine(iniciarSesion(dBManager.getCurrentUser().email, dBManager.getCurrentUser().pass, true));
                 }
             }
             else
@@ -138,8 +138,8 @@ public class AgeSelectorScript : MonoBehaviour {
 
 
             byte[] stringBytes = Encoding.ASCII.GetBytes(salt + aux.idDetail + SystemInfo.deviceUniqueIdentifier);
-            byte[] hashedBytesNoSalt = MD5.Create().ComputeHash(stringBytes);
-            string hashedTokenAddDevide = BitConverter.ToString(hashedBytesNoSalt).Replace("-", string.Empty).ToLower();
+            byte[] hashedBytes = MD5.Create().ComputeHash(stringBytes);
+            string hashedTokenAddDevide = BitConverter.ToString(hashedBytes).Replace("-", string.Empty).ToLower();
 
             WWWForm formAddDevice = new WWWForm();
             formAddDevice.AddField("id_order_detail",aux.idDetail);
@@ -215,7 +215,7 @@ public class AgeSelectorScript : MonoBehaviour {
     }
 
 
-	public IEnumerator metodo4(string userm4, string pass, bool passHashed = false){
+	public IEnumerator iniciarSesion(string userString, string passwordString, bool passHashed = false){
         yield return 0;
         bool todoOk = false;
 
@@ -223,18 +223,16 @@ public class AgeSelectorScript : MonoBehaviour {
 		textPanelState.text = string.Empty;
 		spinnerPanelState.SetActive( true );
 		iTween.RotateBy(spinnerPanelState, iTween.Hash("z", -180f, "time", 300f,  "easetype", "linear", "looptype", iTween.LoopType.loop));
-		string passwordString = pass;
-		string userString = userm4;
 
 		byte[] stringBytes = Encoding.ASCII.GetBytes(salt+passwordString);
-		byte[] hashedBytesNoSalt = MD5.Create().ComputeHash(stringBytes);
+		byte[] hashedBytes = MD5.Create().ComputeHash(stringBytes);
 
-		string hashedString = passHashed ? pass : BitConverter.ToString(hashedBytesNoSalt).Replace("-", string.Empty).ToLower();
+		string hashedString = passHashed ? passwordString : BitConverter.ToString(hashedBytes).Replace("-", string.Empty).ToLower();
 		
 		stringBytes = Encoding.ASCII.GetBytes(salt+userString+hashedString);
-		hashedBytesNoSalt = MD5.Create().ComputeHash(stringBytes);
+		hashedBytes = MD5.Create().ComputeHash(stringBytes);
 		
-		string hashedToken = BitConverter.ToString(hashedBytesNoSalt).Replace("-", string.Empty).ToLower();
+		string hashedToken = BitConverter.ToString(hashedBytes).Replace("-", string.Empty).ToLower();
 		
 		WWWForm form = new WWWForm();
 		form.AddField("user", userString);
@@ -254,20 +252,20 @@ public class AgeSelectorScript : MonoBehaviour {
             textPanelState.text = www.error;
 		} else {
 			
-			string response1 = Encoding.ASCII.GetString(AES_Decrypt(www.bytes));
-            if (response1.Length < 5)
+			string response = Encoding.ASCII.GetString(AES_Decrypt(www.bytes));
+            if (response.Length < 5)
             {
                 spinnerPanelState.SetActive(false);
                 textPanelState.text = Utilities.getLocalizedMessage("noExisteUsuario");
             }
             else
             {
-			userIdClass user = JsonUtility.FromJson<userIdClass>(response1.Replace('[',' ').Replace(']',' '));
+			userIdClass user = JsonUtility.FromJson<userIdClass>(response.Replace('[',' ').Replace(']',' '));
 			
 			stringBytes = Encoding.ASCII.GetBytes(salt+user.id_customer);
-			hashedBytesNoSalt = MD5.Create().ComputeHash(stringBytes);
+			hashedBytes = MD5.Create().ComputeHash(stringBytes);
 			
-			string hashedTokenCustomer = BitConverter.ToString(hashedBytesNoSalt).Replace("-", string.Empty).ToLower();
+			string hashedTokenCustomer = BitConverter.ToString(hashedBytes).Replace("-", string.Empty).ToLower();
 			
 			WWWForm form2 = new WWWForm();
 			form2.AddField("id_customer", user.id_customer);
@@ -284,9 +282,9 @@ public class AgeSelectorScript : MonoBehaviour {
 			}
 			else
 			{
-			response1 = Encoding.ASCII.GetString(AES_Decrypt(www.bytes));
+			response = Encoding.ASCII.GetString(AES_Decrypt(www.bytes));
 			
-			ProductsData loadedData = JsonUtility.FromJson<ProductsData>("{\"items\":"+response1+"}");
+			ProductsData loadedData = JsonUtility.FromJson<ProductsData>("{\"items\":"+response+"}");
 			
 			if(loadedData.items.Length < 1 ){
                 textPanelState.text = Utilities.getLocalizedMessage("noCOmprasUsuario");
@@ -314,8 +312,8 @@ public class AgeSelectorScript : MonoBehaviour {
                                 
                                 dBManager.saveLibroComprado(aux.isbn, aux.expiration, aux.id_order_detail);
                                 stringBytes = Encoding.ASCII.GetBytes(salt + aux.id_order_detail);
-                                hashedBytesNoSalt = MD5.Create().ComputeHash(stringBytes);
-                                string hashedTokenAddDevide = BitConverter.ToString(hashedBytesNoSalt).Replace("-", string.Empty).ToLower();
+                                hashedBytes = MD5.Create().ComputeHash(stringBytes);
+                                string hashedTokenAddDevide = BitConverter.ToString(hashedBytes).Replace("-", string.Empty).ToLower();
 
                                 WWWForm formAddDevice = new WWWForm();
                                 formAddDevice.AddField("id_order_detail", aux.id_order_detail);
@@ -376,7 +374,7 @@ public class AgeSelectorScript : MonoBehaviour {
 
     public void login()
     {
-        StartCoroutine(metodo4(mail.text,password.text));
+        StartCoroutine(iniciarSesion(mail.text,password.text));
         
     }
     public void salir()
