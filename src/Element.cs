@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class Element {	
 	
 	protected string imageName;
-	protected string kp;
+	protected string imageSustitucion;
 	protected float posInitialX;
 	protected float posInitialY;
 	protected int posInitialZ;
@@ -38,10 +38,10 @@ public class Element {
 	}
 	public string ImageSustitucionName {
 		get {
-			return kp;
+			return imageSustitucion;
 		}
 		set {
-			kp = value;
+			imageSustitucion = value;
 		}
 	}
 	public float PosInitialX {
