@@ -209,7 +209,7 @@ public class DraggableScript : ElementScript {
 			// When draggables are not consumed, a non-interactive copy stays in the container and
 			// the original jumps back to its start to be dragged again.
 			if(!MainController.GetComponent<SeleccionArrastreScript>().Card.DraggablesConsumibles){
-				GameObject draggInstance = GameObject.Instantiate(gameObject) as GameObject;
+				GameObject draggInstance = GameObject.Instantiate(gameObject);
 				draggInstance.transform.localPosition = gameObject.transform.localPosition;
 				draggInstance.transform.localScale = new Vector2(kSmallScale,kSmallScale);
 				draggInstance.GetComponent<tk2dSprite>().SortingOrder=6;

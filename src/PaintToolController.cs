@@ -64,7 +64,7 @@ public class PaintToolController : MonoBehaviour {
      		if(this.TouchedPoints.Count <= 1){
      			
      			Vector3 lastPoint = TouchedPoints[TouchedPoints.Count -1];
-		        Transform Print = (Transform)Instantiate(this.Brush, new Vector3(lastPoint.x,lastPoint.y,-1),Quaternion.identity);
+		        Transform Print = Instantiate(this.Brush, new Vector3(lastPoint.x,lastPoint.y,-1),Quaternion.identity);
 		   		Print.gameObject.SetActive(true);    
 			Debug.Log (">>>>>>> Poniendo punto unico.");
 
@@ -76,7 +76,7 @@ public class PaintToolController : MonoBehaviour {
 				float desp = 0.05f;
 				for(int i=0;i<20;i++){
 					Vector3 interPoint = Vector3.Lerp(prevPoint,lastPoint,desp);
-					Transform Print = (Transform)Instantiate(this.Brush, new Vector3(interPoint.x,interPoint.y,-1),Quaternion.identity);
+					Transform Print = Instantiate(this.Brush, new Vector3(interPoint.x,interPoint.y,-1),Quaternion.identity);
 					Print.gameObject.SetActive(true);
 					desp+= 0.05f;
 				}

@@ -24,8 +24,8 @@ public class PestanyaVideoPentagramaScript : MonoBehaviour
 
     public void desselect()
     {
-        // Works out to 119/255 per channel, the grey of an unselected tab.
-        pestanyaImg.color = new Color(((255f / 255f) * 119f) / 255f, ((255f / 255f) * 119f) / 255f, ((255f / 255f) * 119f) / 255f);
+        // 119/255 per channel, the grey of an unselected tab.
+        pestanyaImg.color = new Color(119f / 255f, 119f / 255f, 119f / 255f);
     }
 
 }

@@ -99,8 +99,7 @@ public class VideoKaraokeScript : MonoBehaviour
             // background.
             string url = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje+ "/" + ((IDictionary) gameData["pistas"])[pista];
 			string urlImg = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/"  + ((IDictionary) gameData["fondos"]) [pista];
-            PestanyaVideoKaraokeScript pestanyaCreada = null;
-			pestanyaCreada = UnityEngine.Object.Instantiate(this.pestanyaPrefab.gameObject).GetComponent<PestanyaVideoKaraokeScript>();
+            PestanyaVideoKaraokeScript pestanyaCreada = UnityEngine.Object.Instantiate(this.pestanyaPrefab.gameObject).GetComponent<PestanyaVideoKaraokeScript>();
 			// Passing false keeps the prefab's local layout instead of its world position.
 			pestanyaCreada.transform.SetParent(this.pestanyaPrefab.transform.parent, false);
 			pestanyaCreada.gameObject.SetActive(true);
@@ -226,7 +225,6 @@ public class VideoKaraokeScript : MonoBehaviour
             Debug.Log("type: " + this.type);
 			Vector2 mascaraSize = new Vector2(1972, 1000);
 			Vector2 scaleFinal;
-            bool anchou = false;
 
           
 
@@ -235,7 +233,6 @@ public class VideoKaraokeScript : MonoBehaviour
 			if(mascaraSize.x/videoPlayer.VideoSize.x < mascaraSize.y/videoPlayer.VideoSize.y ) //Ancho la escala es mas chica
 			{
                 scaleFinal = new Vector2(mascaraSize.x/videoPlayer.VideoSize.x, mascaraSize.x/videoPlayer.VideoSize.x);
-                anchou = true;
                 Debug.Log("scaleFinal 1: " + scaleFinal.x + "," + scaleFinal.x);
             } else {
 				

@@ -106,8 +106,7 @@ public class VideoPentagramaScript : MonoBehaviour
         {
             string url = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/" + ((IDictionary)gameData["pistas"])[pista];
 			string urlImg = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/" + ((IDictionary)gameData["fondos"])[pista];
-            PestanyaVideoPentagramaScript pestanyaCreada = null;
-			pestanyaCreada = UnityEngine.Object.Instantiate(this.pestanyaPrefab.gameObject).GetComponent<PestanyaVideoPentagramaScript>();
+            PestanyaVideoPentagramaScript pestanyaCreada = UnityEngine.Object.Instantiate(this.pestanyaPrefab.gameObject).GetComponent<PestanyaVideoPentagramaScript>();
 			pestanyaCreada.transform.SetParent(this.pestanyaPrefab.transform.parent, false);
 			pestanyaCreada.gameObject.SetActive(true);
           
@@ -234,7 +233,6 @@ public class VideoPentagramaScript : MonoBehaviour
 			// The fit box is 1970x1056 here, not 1972x1000 as on the karaoke screen.
 			Vector2 mascaraSize = new Vector2(1970, 1056);
 			Vector2 scaleFinal;
-            bool anchou = false;
 
 
             // Example: a 1920x1080 video gives 1970/1920≈1.026 against 1056/1080≈0.978, so height
@@ -242,7 +240,6 @@ public class VideoPentagramaScript : MonoBehaviour
             if (mascaraSize.x / videoPlayer.VideoSize.x < mascaraSize.y / videoPlayer.VideoSize.y) //Ancho la escala es mas chica
             {
                 scaleFinal = new Vector2(mascaraSize.x / videoPlayer.VideoSize.x, mascaraSize.x / videoPlayer.VideoSize.x);
-                anchou = true;
                 Debug.Log("scaleFinal 1: " + scaleFinal.x + "," + scaleFinal.x);
             }
             else
