@@ -33,10 +33,10 @@ public class DBManager : MonoBehaviour
     public IEnumerator CreateDatabase()
     {
         String queryCreateCuadernoDescargado = "CREATE TABLE IF NOT EXISTS CuadernoDescargado (cuaderno TEXT, version INTEGER);";
-        String queryCreateCurrentVersion = "CREATE TABLE IF NOT EXISTS CurrentUser (name TEXT, version TEXT, email TEXT ,pass TEXT);";
+        String queryCreateCurrentUser = "CREATE TABLE IF NOT EXISTS CurrentUser (name TEXT, version TEXT, email TEXT ,pass TEXT);";
         String queryCreateActiveUser = "CREATE TABLE IF NOT EXISTS ActiveUser (name TEXT, identifier INTEGRER, cara INTEGRER);";
         String queryCreateUsers = "CREATE TABLE IF NOT EXISTS Users (name TEXT, identifier INTEGRER, cara INTEGRER);";
-        String queryCreateLanugaje = "CREATE TABLE IF NOT EXISTS Languaje (name TEXT);";
+        String queryCreateLanguaje = "CREATE TABLE IF NOT EXISTS Languaje (name TEXT);";
         String queryCreateMarcadores = "CREATE TABLE IF NOT EXISTS Marcadores (usuario INTEGER, cuaderno TEXT, ficha TEXT, puntuacion INTEGER, level INTEGER, unit INTEGER, idioma TEXT);";
         String queryCreateComprado = "CREATE TABLE IF NOT EXISTS Metronomo (nbsi TEXT, buffer TEXT, idDetail TEXT);";
 
@@ -44,14 +44,14 @@ public class DBManager : MonoBehaviour
 
         _connection.Execute(queryCreateCuadernoDescargado);
         log += "\nTable created: queryCreateCuadernoDescargado.";
-        _connection.Execute(queryCreateCurrentVersion);
-        log += "\nTable created: queryCreateCurrentVersion.";
+        _connection.Execute(queryCreateCurrentUser);
+        log += "\nTable created: queryCreateCurrentUser.";
         _connection.Execute(queryCreateActiveUser);
         log += "\nTable created: Usuario queryCreateActiveUser.";
         _connection.Execute(queryCreateUsers);
         log += "\nTable created: queryCreateUsers.";
-        _connection.Execute(queryCreateLanugaje);
-        log += "\nTable created: queryCreateUsers.";
+        _connection.Execute(queryCreateLanguaje);
+        log += "\nTable created: queryCreateLanguaje.";
         _connection.Execute(queryCreateMarcadores);
         log += "\nTable created: queryCreateMarcadores.";
         _connection.Execute(queryCreateComprado);
@@ -342,7 +342,7 @@ public class DBManager : MonoBehaviour
 
     public bool SaveRecordScore(RecordScore rec)
     {
-        bool recreded = false;
+        bool recorded = false;
         String insertScore;
 
         //check si existe
@@ -361,7 +361,7 @@ public class DBManager : MonoBehaviour
             {
                 String update = "UPDATE Marcadores set puntuacion =" + rec.Stars + " where usuario = " + GameState.Instance.ActiveUserID + " and cuaderno = ? and ficha= ? and level =" + rec.Level + " and unit = " + GameState.Instance.ActiveUserLesson + " and idioma= ?;";
                 _connection.Execute(update, rec.Workbook, rec.Sheet, GameState.Instance.ActiveUserLanguaje);
-                recreded = true;
+                recorded = true;
             }
         }
         else
@@ -371,10 +371,10 @@ public class DBManager : MonoBehaviour
 
             insertScore = "INSERT INTO Marcadores (usuario, cuaderno, ficha, puntuacion, level, unit, idioma) VALUES (" + GameState.Instance.ActiveUserID + ", ?, ?," + rec.Stars + "," + rec.Level + "," + GameState.Instance.ActiveUserLesson + ", ?);";
             _connection.Execute(insertScore, rec.Workbook, rec.Sheet, GameState.Instance.ActiveUserLanguaje);
-            recreded = true;
+            recorded = true;
         }
 
-        return recreded;
+        return recorded;
     }
 
 }

@@ -47,9 +47,9 @@ public class PaintToolController : MonoBehaviour {
 			return;
 		}
 		Touch touch = Input.GetTouch(0);
-		Ray ray1 = viewCamera.ScreenPointToRay(touch.position);
-		Debug.Log ("SCREENHEIGHT"+Screen.height +"      RAY POSITION : "+  ray1.GetPoint(0).x +","+ ray1.GetPoint(0).y);
-		Vector3 p = ray1.GetPoint(0);
+		Ray ray = viewCamera.ScreenPointToRay(touch.position);
+		Debug.Log ("SCREENHEIGHT"+Screen.height +"      RAY POSITION : "+  ray.GetPoint(0).x +","+ ray.GetPoint(0).y);
+		Vector3 p = ray.GetPoint(0);
 		Draw(new Vector2(p.x - (Lienzo.position.x - Lienzo.localScale.x / 2), p.y - (Lienzo.position.y - Lienzo.localScale.y / 2)));
 	}
 	
